@@ -133,7 +133,10 @@ public static class Program
             Child("Passenger1", vehicle);
             Child("Passenger2", vehicle);
         }
-        new GameObject("AdInitializer").AddComponent<AdInitializerJS>();
+        var ads = new GameObject("AdInitializer");
+        ads.AddComponent<AdInitializerJS>();
+        ads.AddComponent<AdService>();
+        new GameObject("AdCallingTest").AddComponent<AdCallingTestJS>();
         return game;
     }
 

@@ -32,6 +32,12 @@ public class GameTests
 
     private static bool[] On(params GameObject[] objects) => objects.Select(o => o.activeSelf).ToArray();
 
+    private static void Shows(string placement, string logged)
+    {
+        Assert.Contains("Ad shown: " + placement, logged);
+        Assert.DoesNotContain("has no receiver", logged);
+    }
+
     private static int[] Saved(params string[] keys) => keys.Select(PlayerPrefs.GetInt).ToArray();
 
     [Theory]
@@ -107,7 +113,7 @@ public class GameTests
     {
         var game = Play(0);
         Run(Enumerable.Repeat("GamePlay ResetTarget", lost).ToArray());
-        Run("GamePlay JeepGameCompleted", "wait 1");
+        Shows("ShowGameCompleteScreenAddNonStatic", Run("GamePlay JeepGameCompleted", "wait 1"));
         Assert.True(game.GameCompleteController.activeSelf);
         Assert.Equal(stars, Enumerable.Range(0, 3).Count(i => game.gameCompleteStars.transform.GetChild(i).gameObject.activeSelf));
         Assert.Equal(coins.ToString(), game.EarnedCoinText.text);
@@ -133,7 +139,7 @@ public class GameTests
     public void FailingShowsItsScreenAndStopsTheGame(string failure)
     {
         var game = Play(0);
-        Run("GamePlay " + failure);
+        Shows("ShowGameFaillScreenAddNonStatic", Run("GamePlay " + failure));
         Assert.Equal(new[] { "GameOver", "OutOfFuel", "TimesUp" }.Select(f => f == failure), On(game.GameOverController, game.OutOfFuelController, game.TimesUpController));
         Assert.Equal(0f, Time.timeScale);
     }
@@ -142,7 +148,7 @@ public class GameTests
     public void PauseStopsTheGameAndResumeRunsItAgain()
     {
         var game = Play(0);
-        Run("GamePlay PausedClick", "wait 10");
+        Shows("ShowGamePausedAddNonStatic", Run("GamePlay PausedClick", "wait 10"));
         Assert.Equal(new[] { true, true, false }, new[] { game.GameSounds.ButtonAudioSource.isPlaying, game.PausedController.activeSelf, game.help.activeSelf });
         Run("GamePlay ResumedClick", "wait 10");
         Assert.Equal(new[] { false, true }, On(game.PausedController, game.help));
@@ -164,11 +170,19 @@ public class GameTests
     public void LeavingTheLevelLoadsTheNextScene(string button, int level, int loaded)
     {
         var game = Play(level);
-        Run("GamePlay " + button);
+        string logged = Run("GamePlay " + button);
+        Assert.Equal(button == "HomeClick", logged.Contains("Ad shown: ShowBackToMainMenuScreenAddNonStatic"));
         Assert.Equal(new[] { true, true }, new[] { game.loading.activeSelf, game.GameSounds.ButtonAudioSource.isPlaying });
         Assert.Equal(loaded, PlayerPrefs.GetInt("SelectedTask"));
         Assert.Equal(button == "HomeClick" ? "MainMenu" : null, SceneManager.GetActiveScene().name);
         Assert.Equal(button == "HomeClick", Program.GamePlay == game);
         Assert.Equal(loaded, Program.GamePlay.LevelNo);
+    }
+
+    [Fact]
+    public void AnAdButtonShowsItsPlacementThroughTheAdInitializer()
+    {
+        Play(0);
+        Shows("ShowGameStartedAddNonStatic", Run("AdCallingTest ShowGameStartedAdd"));
     }
 }
