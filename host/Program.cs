@@ -91,8 +91,9 @@ public static class Program
         game.GameSounds.photoAudioSource = new GameObject("PhotoSound").AddComponent<AudioSource>();
         for (int star = 0; star < 3; star++)
             Child("Star" + star, game.gameCompleteStars).SetActive(false);
-        Child("Timer", game.ObjectTarget);
-        Child("Timer", game.CheckPointTarget);
+        foreach (var target in new[] { game.ObjectTarget, game.CheckPointTarget })
+            Child("Timer", target).AddComponent<TargetTimer>().GamePlay = game.gameObject;
+        game.cameraSelection.AddComponent<CameraSelection>().Offset = new Vector3(0f, 3f, -6f);
         game.SelectedLevelInfo = new LevelInfoRickShaw();
         game.TLevels = new GameObject[10];
         game.Levels = new LevelInfoRickShaw[10];
@@ -121,7 +122,7 @@ public static class Program
         game.RickShaws = new GameObject[2];
         for (int v = 0; v < 2; v++)
         {
-            // Child 0 holds the cargo groups, the next two are passengers.
+            // Child 0 holds the cargo groups, the next two are passengers, then the wheels.
             var vehicle = game.RickShaws[v] = new GameObject(v == 0 ? "PassengerRickShaw" : "CargoRickShaw");
             var cargo = Child("Cargo", vehicle);
             for (int group = 0; group < 2; group++)
@@ -132,6 +133,17 @@ public static class Program
             }
             Child("Passenger1", vehicle);
             Child("Passenger2", vehicle);
+            var controller = vehicle.AddComponent<RickShawController>();
+            controller.MotorTorque = 50f;
+            controller.DriveWheels = new WheelCollider[3];
+            for (int w = 0; w < 3; w++)
+            {
+                var collider = Child("WheelCollider" + w, vehicle);
+                collider.transform.position = new Vector3(w - 1f, 0.5f, w == 1 ? 1f : -1f);
+                controller.DriveWheels[w] = collider.AddComponent<WheelCollider>();
+                controller.DriveWheels[w].suspensionDistance = 0.2f;
+                Child("Wheel" + w, vehicle).AddComponent<WheelColliderSync>().TyreWheelColliderGameObject = collider;
+            }
         }
         var ads = new GameObject("AdInitializer");
         ads.AddComponent<AdInitializerJS>();
@@ -140,7 +152,8 @@ public static class Program
         return game;
     }
 
-    // What a player would see: the screens on, the texts, the stars, the time scale and the saved progress.
+    // What a player would see: the screens on, the texts, the stars, the time scale, the saved progress,
+    // the gear, the wheels' torque and turn, the camera and the time left.
     static void Status()
     {
         var fields = typeof(TruckGamePlay).GetFields().Select(field => (field.Name, value: field.GetValue(GamePlay))).ToArray();
@@ -148,5 +161,8 @@ public static class Program
         Console.WriteLine(string.Join(" | ", fields.Where(f => f.value is Text).Select(f => f.Name + ": " + ((Text)f.value).text)));
         int stars = Enumerable.Range(0, 3).Count(star => GamePlay.gameCompleteStars.transform.GetChild(star).gameObject.activeSelf);
         Console.WriteLine($"Stars shown: {stars} | timeScale: {Time.timeScale} | " + string.Join(", ", new[] { "lockFrom", "Star" + GamePlay.LevelNo, "BusTotalCoins", "SelectedTask" }.Select(key => key + " " + PlayerPrefs.GetInt(key))));
+        var vehicle = GamePlay.SelectedRickShaw.GetComponent<RickShawController>();
+        var timer = GameObject.Find("Timer")?.GetComponent<TargetTimer>();
+        Console.WriteLine($"Gear: {(vehicle.isReverseGear ? "reverse" : "forward")} | torque: {vehicle.DriveWheels[0].motorTorque} | wheel: {GameObject.Find("Wheel0").transform.rotation} | camera: {GamePlay.cameraSelection.transform.position} | time left: {timer?.TimeLeft}");
     }
 }

@@ -178,8 +178,8 @@ namespace UnityEngine
 
     public class WheelCollider : Component
     {
-        public float suspensionDistance;
-        public float rpm { get; }
+        public float motorTorque, suspensionDistance;
+        public float rpm => motorTorque; // plain physics: the wheel spins as fast as it is driven
     }
 
     public static class Engine

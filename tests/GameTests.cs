@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +9,7 @@ using Xunit;
 // The engine stand-in, PlayerPrefs and the scene are shared, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class GameTests
+public class GameTests : IDisposable
 {
     private readonly StringWriter log = new();
 
@@ -32,11 +33,10 @@ public class GameTests
 
     private static bool[] On(params GameObject[] objects) => objects.Select(o => o.activeSelf).ToArray();
 
-    private static void Shows(string placement, string logged)
-    {
-        Assert.Contains("Ad shown: " + placement, logged);
-        Assert.DoesNotContain("has no receiver", logged);
-    }
+    // Every message a test's commands send reaches its receiver.
+    public void Dispose() => Assert.DoesNotContain("has no receiver", log.ToString());
+
+    private static void Shows(string placement, string logged) => Assert.Contains("Ad shown: " + placement, logged);
 
     private static int[] Saved(params string[] keys) => keys.Select(PlayerPrefs.GetInt).ToArray();
 
@@ -184,5 +184,54 @@ public class GameTests
     {
         Play(0);
         Shows("ShowGameStartedAddNonStatic", Run("AdCallingTest ShowGameStartedAdd"));
+    }
+
+    [Fact]
+    public void GearAndPedalDriveTheWheelsForwardBackwardOrNot()
+    {
+        var vehicle = Play(2, 1).SelectedRickShaw.GetComponent<RickShawController>();
+        var torques = new List<float>();
+        foreach (string button in new[] { "RacePressed", "TgleGear", "RaceUnPressed", "TgleGear", "RacePressed" })
+        {
+            Run("GamePlay " + button);
+            torques.Add(vehicle.DriveWheels.Select(wheel => wheel.motorTorque).Distinct().Single());
+        }
+        float forward = vehicle.MotorTorque;
+        Assert.Equal(new[] { forward, -forward, 0f, 0f, forward }, torques);
+    }
+
+    [Fact]
+    public void WheelMeshesSitBelowTheirCollidersAndTurnWhenDriven()
+    {
+        Play(2, 1);
+        var mesh = GameObject.Find("Wheel0").GetComponent<WheelColliderSync>();
+        var collider = mesh.TyreWheelColliderGameObject;
+        var still = mesh.transform.rotation;
+        Run("wait 1");
+        Assert.Equal(still, mesh.transform.rotation);
+        Run("GamePlay RacePressed", "wait 0.125");
+        Assert.NotEqual(still, mesh.transform.rotation);
+        Assert.Equal(collider.transform.position - collider.transform.up * collider.GetComponent<WheelCollider>().suspensionDistance, mesh.transform.position);
+    }
+
+    [Fact]
+    public void TheCameraFollowsTheSelectedVehicle()
+    {
+        var game = Play(2, 1);
+        game.SelectedRickShaw.transform.position = new Vector3(3f, 0f, 4f);
+        Run("wait 0.125");
+        Assert.Equal(new Vector3(3f, 0f, 4f) + game.cameraSelection.GetComponent<CameraSelection>().Offset, game.cameraSelection.transform.position);
+    }
+
+    [Theory]
+    [InlineData(0)] // object collection
+    [InlineData(2)] // checkpoint
+    public void TheLevelTimerEndsInTimesUpAfterTheLevelsTimeButNotWhilePaused(int level)
+    {
+        var game = Play(level);
+        Run("wait 10", "GamePlay PausedClick", "wait 60", "GamePlay ResumedClick", $"wait {game.Levels[level].LTime - 8.125f}");
+        Assert.False(game.TimesUpController.activeSelf);
+        Run("wait 0.125");
+        Assert.True(game.TimesUpController.activeSelf);
     }
 }
