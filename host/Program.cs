@@ -48,8 +48,8 @@ public static class Program
     public static void Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 2 && words[0] == "wait")
-            for (int frame = 0; frame < float.Parse(words[1]) / Frame; frame++)
+        if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out float seconds))
+            for (int frame = 0; frame < seconds / Frame; frame++)
                 Engine.Step(Frame);
         else if (words.Length > 1 && GameObject.Find(words[0]) is GameObject target)
         {
