@@ -139,7 +139,7 @@ public static class Program
             for (int w = 0; w < 3; w++)
             {
                 var collider = Child("WheelCollider" + w, vehicle);
-                collider.transform.position = new Vector3(w - 1f, 0.5f, w == 1 ? 1f : -1f);
+                collider.transform.position = new Vector3(w - 1f, 0.6f, w == 1 ? 1f : -1f);
                 controller.DriveWheels[w] = collider.AddComponent<WheelCollider>();
                 controller.DriveWheels[w].suspensionDistance = 0.2f;
                 Child("Wheel" + w, vehicle).AddComponent<WheelColliderSync>().TyreWheelColliderGameObject = collider;

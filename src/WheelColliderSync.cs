@@ -17,7 +17,8 @@ public class WheelColliderSync : MonoBehaviour
     Update()
     {
         transform.Rotate(TyreWheelCollider.rpm / 60 * 360 * Time.deltaTime, 0f, 0f);
-        transform.position = TyreWheelColliderGameObject.transform.position - TyreWheelColliderGameObject.transform.up * TyreWheelCollider.suspensionDistance;
+        TyreWheelCollider.GetWorldPose(out Vector3 position, out Quaternion rotation);
+        transform.position = position;
     }
 
     public virtual void

@@ -178,8 +178,15 @@ namespace UnityEngine
 
     public class WheelCollider : Component
     {
-        public float motorTorque, suspensionDistance;
+        public float motorTorque, suspensionDistance, radius = 0.5f;
         public float rpm => motorTorque; // plain physics: the wheel spins as fast as it is driven
+
+        // The wheel's centre hangs down to full suspension unless the ground (the plane y = 0 here) holds it up.
+        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+        {
+            pos = transform.position - transform.up * Math.Clamp(transform.position.y - radius, 0f, suspensionDistance);
+            quat = transform.rotation;
+        }
     }
 
     public static class Engine

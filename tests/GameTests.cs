@@ -201,7 +201,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void WheelMeshesSitBelowTheirCollidersAndTurnWhenDriven()
+    public void WheelMeshesRestOnTheGroundAndTurnWhenDriven()
     {
         Play(2, 1);
         var mesh = GameObject.Find("Wheel0").GetComponent<WheelColliderSync>();
@@ -211,7 +211,7 @@ public class GameTests : IDisposable
         Assert.Equal(still, mesh.transform.rotation);
         Run("GamePlay RacePressed", "wait 0.125");
         Assert.NotEqual(still, mesh.transform.rotation);
-        Assert.Equal(collider.transform.position - collider.transform.up * collider.GetComponent<WheelCollider>().suspensionDistance, mesh.transform.position);
+        Assert.Equal(collider.transform.position with { y = collider.GetComponent<WheelCollider>().radius }, mesh.transform.position);
     }
 
     [Fact]
