@@ -12,7 +12,7 @@ public static class Program
     const float Frame = 0.125f;
     public static TruckGamePlay GamePlay;
 
-    static Program() => SceneManager.sceneLoaded += scene =>
+    static Program() => SceneManager.sceneLoaded += (scene, mode) =>
     {
         if (scene.name == "MainMenu")
             Console.WriteLine("Main menu reached.");

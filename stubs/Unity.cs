@@ -248,6 +248,8 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
+    public enum LoadSceneMode { Single }
+
     public struct Scene
     {
         public int buildIndex;
@@ -258,7 +260,7 @@ namespace UnityEngine.SceneManagement
     {
         private static Scene active;
         private static Scene? loading;
-        public static event Action<Scene> sceneLoaded; // Unity's passes a LoadSceneMode too
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() => active;
         public static void LoadScene(int sceneBuildIndex) => loading = new Scene { buildIndex = sceneBuildIndex };
         public static void LoadScene(string sceneName) => loading = new Scene { name = sceneName };
@@ -270,7 +272,7 @@ namespace UnityEngine.SceneManagement
                 return;
             (loading, active) = (null, scene);
             Engine.Unload();
-            sceneLoaded?.Invoke(scene);
+            sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
         }
     }
 }
