@@ -51,7 +51,7 @@ public static class Program
         if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out float seconds))
             for (int frame = 0; frame < seconds / Frame; frame++)
                 Engine.Step(Frame);
-        else if (words.Length > 1 && GameObject.Find(words[0]) is GameObject target)
+        else if ((words.Length == 2 || words.Length == 3 && float.TryParse(words[2], out _)) && GameObject.Find(words[0]) is GameObject target)
         {
             if (words.Length > 2)
                 target.SendMessage(words[1], int.TryParse(words[2], out int number) ? (object)number : float.Parse(words[2]));

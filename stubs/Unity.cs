@@ -226,7 +226,11 @@ namespace UnityEngine
         internal static bool Call(MonoBehaviour behaviour, string method, object value = null)
         {
             MethodInfo found = behaviour.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            found?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, found.GetParameters().Length == 0 ? null : new[] { value }, null);
+            Type wanted = found?.GetParameters().FirstOrDefault()?.ParameterType;
+            if (value != null && wanted != null && !wanted.IsInstanceOfType(value))
+                Debug.Log("Failed to call " + method + ": it takes a " + wanted.Name + ", not a " + value.GetType().Name);
+            else
+                found?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, wanted == null ? null : new[] { value }, null);
             return found != null;
         }
 
