@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -176,7 +175,7 @@ public class TruckGamePlay : MonoBehaviour
     Awake() => InitJeep();
 
     public virtual void
-    Update() => Debug.Log(RuntimeServices.op_Addition("What is cargo auto ...............", isCargoAuto));
+    Update() => Debug.Log("What is cargo auto ..............." + isCargoAuto);
 
     public virtual void
     InitJeep()
@@ -287,7 +286,7 @@ public class TruckGamePlay : MonoBehaviour
             {
                 maxtarget = SelectedAssets.transform.GetChildCount();
                 currenttarget = maxtarget;
-                TargetText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(currenttarget.ToString(), " / "), maxtarget.ToString());
+                TargetText.text = currenttarget + " / " + maxtarget;
             }
         }
     }
@@ -298,10 +297,10 @@ public class TruckGamePlay : MonoBehaviour
         currenttarget--;
         if (currenttarget > 0)
         {
-            TargetText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(currenttarget.ToString(), " / "), maxtarget.ToString());
+            TargetText.text = currenttarget + " / " + maxtarget;
         } else
         {
-            TargetText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(currenttarget.ToString(), " / "), maxtarget.ToString());
+            TargetText.text = currenttarget + " / " + maxtarget;
             GameOver();
         }
     }
@@ -436,11 +435,11 @@ public class TruckGamePlay : MonoBehaviour
     public virtual void
     MangingStars()
     {
-        string key = RuntimeServices.op_Addition("Star", LevelNo);
+        string key = "Star" + LevelNo;
         float current = currenttarget;
         float max = maxtarget;
         float percent = current / max * 100f;
-        Debug.Log(RuntimeServices.op_Addition("percent", percent));
+        Debug.Log("percent" + percent);
         int savedStars = PlayerPrefs.GetInt(key);
         Debug.Log("Managaing stars............");
         if (percent == 100f)
@@ -474,7 +473,7 @@ public class TruckGamePlay : MonoBehaviour
         GameObject.Find("AdInitializer").SendMessage("ShowGameCompleteScreenAddNonStatic");
         lockFrom = PlayerPrefs.GetInt("lockFrom");
         int levelIndex = LevelNo;
-        Debug.Log(RuntimeServices.op_Addition("LevelNo ", levelIndex));
+        Debug.Log("LevelNo " + levelIndex);
         if (lockFrom <= levelIndex && levelIndex < 9)
         {
             lockFrom++;
@@ -482,7 +481,7 @@ public class TruckGamePlay : MonoBehaviour
             Debug.Log("lockFrom ++ ");
         }
 
-        Debug.Log(RuntimeServices.op_Addition("lockFrom ", PlayerPrefs.GetInt("lockFrom")));
+        Debug.Log("lockFrom " + PlayerPrefs.GetInt("lockFrom"));
         GameCompleteController.SetActive(true);
         for (int i = 0; i < 3; i++)
         {
