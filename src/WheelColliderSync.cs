@@ -11,7 +11,7 @@ public class WheelColliderSync : MonoBehaviour
     public WheelColliderSync() { }
 
     public virtual void
-    Start() => TyreWheelCollider = (WheelCollider) TyreWheelColliderGameObject.GetComponent(typeof(WheelCollider));
+    Start() => TyreWheelCollider = TyreWheelColliderGameObject.GetComponent<WheelCollider>();
 
     public virtual void
     Update()

@@ -52,8 +52,7 @@ namespace UnityEngine
         internal override bool gone => destroyed || (transform.parent != null && transform.parent.gameObject.gone);
         public void SetActive(bool value) => activeSelf = value;
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
         public static GameObject Find(string name) => all.FirstOrDefault(o => o.name == name && !o.gone && o.activeInHierarchy);
         public void SendMessage(string methodName) => SendMessage(methodName, null);
 
