@@ -120,7 +120,7 @@ public class TruckGamePlay : MonoBehaviour
         flash.SetActive(false);
         help.SetActive(false);
         LevelNo = PlayerPrefs.GetInt("SelectedTask");
-        isFreeMode = PlayerPrefs.GetInt("FreeMode") == 1 ? true : false;
+        isFreeMode = PlayerPrefs.GetInt("FreeMode") == 1;
         earnedCoinCount = 0;
         loading.SetActive(false);
         isArrowControll = true;
@@ -472,9 +472,8 @@ public class TruckGamePlay : MonoBehaviour
     {
         GameObject.Find("AdInitializer").SendMessage("ShowGameCompleteScreenAddNonStatic");
         lockFrom = PlayerPrefs.GetInt("lockFrom");
-        int levelIndex = LevelNo;
-        Debug.Log("LevelNo " + levelIndex);
-        if (lockFrom <= levelIndex && levelIndex < 9)
+        Debug.Log("LevelNo " + LevelNo);
+        if (lockFrom <= LevelNo && LevelNo < 9)
         {
             lockFrom++;
             PlayerPrefs.SetInt("lockFrom", lockFrom);
@@ -543,7 +542,7 @@ public class TruckGamePlay : MonoBehaviour
         loading.SetActive(true);
         GameSounds.ButtonAudioSource.Play();
         Time.timeScale = 1f;
-        SceneManager.LoadScene((SceneManager.GetActiveScene().buildIndex));
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
     public virtual void
@@ -559,7 +558,7 @@ public class TruckGamePlay : MonoBehaviour
         }
 
         PlayerPrefs.SetInt("SelectedTask", LevelNo);
-        SceneManager.LoadScene((SceneManager.GetActiveScene().buildIndex));
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
     public virtual void
