@@ -342,10 +342,10 @@ public class TruckGamePlay : MonoBehaviour
     }
 
     public virtual void
-    DisSelectingVehicle() => InvokeRepeating("Stoppingehicle", 0.1f, 0.1f);
+    DisSelectingVehicle() => InvokeRepeating("StoppingVehicle", 0.1f, 0.1f);
 
     public virtual void
-    Stoppingehicle()
+    StoppingVehicle()
     {
     }
 
@@ -429,11 +429,11 @@ public class TruckGamePlay : MonoBehaviour
     ShowGameComplete()
     {
         Invoke("FinalGameComplete", 0.5f);
-        MangingStars();
+        ManagingStars();
     }
 
     public virtual void
-    MangingStars()
+    ManagingStars()
     {
         string key = "Star" + LevelNo;
         float current = currenttarget;
