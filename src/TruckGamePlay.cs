@@ -197,9 +197,9 @@ public class TruckGamePlay : MonoBehaviour
             {
                 RickShaws[i].SetActive(true);
                 SelectedRickShaw = RickShaws[i];
-                int item = UnityEngine.Random.Range(0, 10);
-                SelectedRickShaw.transform.position = FreePositions[item].transform.position;
-                SelectedRickShaw.transform.rotation = FreePositions[item].transform.rotation;
+                int positionIndex = UnityEngine.Random.Range(0, 10);
+                SelectedRickShaw.transform.position = FreePositions[positionIndex].transform.position;
+                SelectedRickShaw.transform.rotation = FreePositions[positionIndex].transform.rotation;
                 if (!isCargoAuto)
                 {
                     for (int j = 0; j < 3; j++)
@@ -269,16 +269,16 @@ public class TruckGamePlay : MonoBehaviour
             AssetsCount.SetActive(true);
             AssetsIcon.sprite = SelectedLevelInfo.AssetIcon;
             Debug.Log("Assests ");
-            GameObject obj = SelectedRickShaw.transform.GetChild(0).gameObject;
-            for (int i = 0; i < obj.transform.GetChildCount(); i++)
+            GameObject assetsHolder = SelectedRickShaw.transform.GetChild(0).gameObject;
+            for (int i = 0; i < assetsHolder.transform.GetChildCount(); i++)
             {
                 if (i == SelectedLevelInfo.selectedAssetsIndex)
                 {
-                    obj.transform.GetChild(i).gameObject.SetActive(true);
-                    SelectedAssets = obj.transform.GetChild(i).gameObject;
+                    assetsHolder.transform.GetChild(i).gameObject.SetActive(true);
+                    SelectedAssets = assetsHolder.transform.GetChild(i).gameObject;
                 } else
                 {
-                    obj.transform.GetChild(i).gameObject.SetActive(false);
+                    assetsHolder.transform.GetChild(i).gameObject.SetActive(false);
                 }
             }
 
